@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// Picking this up raises weapon power through the game controller.
+/// </summary>
+public class Script_PowerupL : MonoBehaviour
+{
+    //cached references
+    [SerializeField] private Script_GameController gameController;
+    [SerializeField] private AudioClip soundPowerup;
+    // Start is called before the first frame update
+    void Start()
+    {
+        gameController = GameObject.Find("GameController").GetComponent<Script_GameController>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.gameObject.CompareTag("Tag_Player"))
+        {
+            // PlayClipAtPoint uses its own temporary source, so the sound outlives this object.
+            AudioSource.PlayClipAtPoint(soundPowerup, gameObject.transform.position);
+            gameController.AddWeaponPower();
+            Death();
+        }
+    }
+
+    public void Death()
+    {
+        Destroy(gameObject);
+    }
+}
