@@ -124,17 +124,17 @@ public class Script_PlayerController : MonoBehaviour
                 {
                     // At full stick this moves speed * deltaTime per frame, e.g. 35 * 0.02 = 0.7
                     // units.
-                    transform.Translate(Vector3.forward * verticalMovement * Time.deltaTime * speed);
+                    transform.Translate(Vector3.forward * verticalMovement * Time.deltaTime * speed, Space.World);
                 }
                 else if (transform.position.z >= zBoundary)
                 {
                     // Past the edge, input is ignored and the player is pushed back 0.1 units per
                     // frame, regardless of frame time.
-                    transform.Translate(Vector3.back * 0.1f);
+                    transform.Translate(Vector3.back * 0.1f, Space.World);
                 }
                 else
                 {
-                    transform.Translate(Vector3.forward * 0.1f);
+                    transform.Translate(Vector3.forward * 0.1f, Space.World);
                 }
             }
             //moves left/right if you're inside the "box" and doesn't let you exit otherwise
@@ -142,15 +142,15 @@ public class Script_PlayerController : MonoBehaviour
             {
                 if (transform.position.x < xBoundary && transform.position.x > -xBoundary)
                 {
-                    transform.Translate(Vector3.right * horizontalMovement * Time.deltaTime * speed);
+                    transform.Translate(Vector3.right * horizontalMovement * Time.deltaTime * speed, Space.World);
                 }
                 else if (transform.position.x >= xBoundary)
                 {
-                    transform.Translate(Vector3.left * 0.1f);
+                    transform.Translate(Vector3.left * 0.1f, Space.World);
                 }
                 else
                 {
-                    transform.Translate(Vector3.right * 0.1f);
+                    transform.Translate(Vector3.right * 0.1f, Space.World);
                 }
             }
 
@@ -160,15 +160,15 @@ public class Script_PlayerController : MonoBehaviour
             {
                 if (transform.position.z < zBoundary && transform.position.z > -zBoundary)
                 {
-                    transform.Translate(Vector3.forward * verticalKeyboardMovement * Time.deltaTime * speed);
+                    transform.Translate(Vector3.forward * verticalKeyboardMovement * Time.deltaTime * speed, Space.World);
                 }
                 else if (transform.position.z >= zBoundary)
                 {
-                    transform.Translate(Vector3.back * 0.1f);
+                    transform.Translate(Vector3.back * 0.1f, Space.World);
                 }
                 else
                 {
-                    transform.Translate(Vector3.forward * 0.1f);
+                    transform.Translate(Vector3.forward * 0.1f, Space.World);
                 }
             }
             //moves left/right if you're inside the "box" and doesn't let you exit otherwise
@@ -176,15 +176,15 @@ public class Script_PlayerController : MonoBehaviour
             {
                 if (transform.position.x < xBoundary && transform.position.x > -xBoundary)
                 {
-                    transform.Translate(Vector3.right * horizontalKeyboardMovement * Time.deltaTime * speed);
+                    transform.Translate(Vector3.right * horizontalKeyboardMovement * Time.deltaTime * speed, Space.World);
                 }
                 else if (transform.position.x >= xBoundary)
                 {
-                    transform.Translate(Vector3.left * 0.1f);
+                    transform.Translate(Vector3.left * 0.1f, Space.World);
                 }
                 else
                 {
-                    transform.Translate(Vector3.right * 0.1f);
+                    transform.Translate(Vector3.right * 0.1f, Space.World);
                 }
             }
 

@@ -31,7 +31,6 @@ public class Script_SpawnController : MonoBehaviour
     void Start()
     {
         gameController = GameObject.Find("GameController").GetComponent<Script_GameController>();
-        player = GameObject.Find("Player");
         spawnParticles = transform.Find("SpawnParticles").GetComponent<ParticleSystem>();
         // Wave centres stay 10 units inside the ±76 by ±39 arena. With a radius of 3, enemies
         // spawn at least 7 units inside.
@@ -44,6 +43,9 @@ public class Script_SpawnController : MonoBehaviour
     {
         // This stops the running wave loop so two loops never overlap.
         StopAllCoroutines();
+        // The player is looked up here, while it is active, so that wave centres keep their distance
+        // from it.
+        player = GameObject.Find("Player");
         StartCoroutine(SpawnEnemies(gameController.spawnDifficulty));
     }
 

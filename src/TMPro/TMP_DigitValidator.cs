@@ -16,6 +16,7 @@ namespace TMPro
                 return '\0';
             }
 
+            text += ch;
             pos += 1;
             return ch;
         }
