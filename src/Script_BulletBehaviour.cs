@@ -15,7 +15,7 @@ public class Script_BulletBehaviour : MonoBehaviour
     [SerializeField] private float zBoundary;
 
     // Start is called before the first frame update
-    void Start()
+    protected virtual void Start()
     {
         damage = 10;
         speed = 80f;

@@ -1,37 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// The shot of the player's bomb ring. It travels along its local right at a steady speed and removes itself once it
-/// is out of the arena. Enemies subtract its damage from their health when it hits them.
+/// The shot of the player's bomb ring. It flies as the player's bullet does, with its own damage.
 /// </summary>
-public class Script_BulletBehaviourPink : MonoBehaviour
+public class Script_BulletBehaviourPink : Script_BulletBehaviour
 {
-    //bomb attributes
-    public int damage;
-    [SerializeField] private float speed;
-
-    //arena bounds
-    [SerializeField] private float xBoundary;
-    [SerializeField] private float zBoundary;
-
     // Start is called before the first frame update
-    void Start()
+    protected override void Start()
     {
+        base.Start();
         damage = 30;
-        speed = 80f;
-        xBoundary = 76;
-        zBoundary = 39;
-    }
-
-    // Update is called once per frame
-    void Update()
-    {
-        transform.Translate(Vector3.right * Time.deltaTime * speed, Space.Self);
-
-        //removes the bomb once it has left the arena
-        if (Mathf.Abs(transform.position.x) > xBoundary || Mathf.Abs(transform.position.z) > zBoundary)
-        {
-            Destroy(gameObject);
-        }
     }
 }
