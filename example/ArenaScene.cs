@@ -174,8 +174,21 @@ public class ArenaScene
 
     static AudioClip[] Clips(string name, int count) => Enumerable.Range(1, count).Select(i => Clip(name + i)).ToArray();
 
+    /// <summary>Types each character the way TextMesh Pro's input field uses a custom validator: the
+    /// field keeps the text and caret that Validate leaves.</summary>
+    public static string Type(TMP_InputValidator validator, string typed)
+    {
+        string text = "";
+        int caret = 0;
+        foreach (char ch in typed)
+        {
+            validator.Validate(ref text, ref caret, ch);
+        }
+        return $"text=\"{text}\" caret={caret}";
+    }
+
     /// <summary>Sets serialized fields, as the editor does.</summary>
-    static void Set(object target, params (string field, object value)[] fields)
+    public static void Set(object target, params (string field, object value)[] fields)
     {
         foreach (var (field, value) in fields)
         {

@@ -44,13 +44,7 @@ while (!Application.quitRequested && (line = Console.ReadLine()) != null)
             break;
         case "type":
             TMP_InputValidator validator = argument == "digits" ? new TMP_DigitValidator() : new TMP_PhoneNumberValidator();
-            string text = "";
-            int caret = 0;
-            foreach (char ch in string.Join(" ", words.Skip(2)))
-            {
-                validator.Validate(ref text, ref caret, ch);
-            }
-            Console.WriteLine($"text=\"{text}\" caret={caret}");
+            Console.WriteLine(ArenaScene.Type(validator, string.Join(" ", words.Skip(2))));
             break;
         case "show":
             foreach (GameObject o in UnityEngine.Object.FindObjectsOfType<GameObject>())

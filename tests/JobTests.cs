@@ -210,7 +210,7 @@ public class JobTests : SceneTest
     {
         var spawner = GameObject.Find("SpawnController");
         var sniper = scene.prefabs["Enemy6"];
-        Set(spawner.GetComponent<Script_SpawnController>(), "enemyArray", new[] { sniper, sniper });
+        ArenaScene.Set(spawner.GetComponent<Script_SpawnController>(), ("enemyArray", new[] { sniper, sniper }));
         Play();
         Vector3 centre = spawner.transform.position;
         Assert.True((centre - Ship.transform.position).magnitude > 12);
@@ -333,8 +333,8 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void TheDigitValidatorKeepsDigitsOnly() => Assert.Equal("123|3", Type(new TMP_DigitValidator(), "12a3"));
+    public void TheDigitValidatorKeepsDigitsOnly() => Assert.Equal("text=\"123\" caret=3", ArenaScene.Type(new TMP_DigitValidator(), "12a3"));
 
     [Fact]
-    public void ThePhoneValidatorFormatsTenDigits() => Assert.Equal("(123) 456-7890|14", Type(new TMP_PhoneNumberValidator(), "1234567890"));
+    public void ThePhoneValidatorFormatsTenDigits() => Assert.Equal("text=\"(123) 456-7890\" caret=14", ArenaScene.Type(new TMP_PhoneNumberValidator(), "1234567890"));
 }

@@ -44,7 +44,7 @@ public class RuleTests : SceneTest
         Play();
         foreach (int roll in new[] { 99, 0, 89, 24, 64, 90, 25, 65, 99 })
         {
-            Set(controller, "kills", 19);
+            ArenaScene.Set(controller, ("kills", 19));
             // A seed whose first roll of 0 to 99 is the one wanted.
             UnityEngine.Random.InitState(Enumerable.Range(0, 100000).First(seed => new System.Random(seed).Next(0, 100) == roll));
             controller.AddKill(new Vector3(20, 3, 0));
@@ -77,7 +77,7 @@ public class RuleTests : SceneTest
     public void TheWaveLoopKeepsAwayFromThePlayerEndsAtABombWaitsAndStopsWithThePlay()
     {
         var spawner = GameObject.Find("SpawnController").GetComponent<Script_SpawnController>();
-        Set(spawner, "enemyArray", Enumerable.Repeat(scene.prefabs["Enemy5"], 6).ToArray());
+        ArenaScene.Set(spawner, ("enemyArray", Enumerable.Repeat(scene.prefabs["Enemy5"], 6).ToArray()));
         Play();
         for (int i = 0; i < 200; i++)
         {
@@ -158,8 +158,8 @@ public class RuleTests : SceneTest
     [Fact]
     public void ValidatorsRefuseNonDigitsAndThePhoneNumberStopsAtTenDigits()
     {
-        Assert.Equal("|0", Type(new TMP_DigitValidator(), "a/:"));
-        Assert.Equal("(123) |6", Type(new TMP_PhoneNumberValidator(), "12a/:3"));
-        Assert.Equal("(123) 456-7890|14", Type(new TMP_PhoneNumberValidator(), "123456789012"));
+        Assert.Equal("text=\"\" caret=0", ArenaScene.Type(new TMP_DigitValidator(), "a/:"));
+        Assert.Equal("text=\"(123) \" caret=6", ArenaScene.Type(new TMP_PhoneNumberValidator(), "12a/:3"));
+        Assert.Equal("text=\"(123) 456-7890\" caret=14", ArenaScene.Type(new TMP_PhoneNumberValidator(), "123456789012"));
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -57,18 +56,4 @@ public abstract class SceneTest : IDisposable
     protected static bool Gone(GameObject o) => !o.activeInHierarchy;
 
     protected static T Get<T>(object target, string field) => (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-
-    protected static void Set(object target, string field, object value) => target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-
-    /// <summary>Types each character the way the input field uses a custom validator.</summary>
-    protected static string Type(TMP_InputValidator validator, string typed)
-    {
-        string text = "";
-        int caret = 0;
-        foreach (char ch in typed)
-        {
-            validator.Validate(ref text, ref caret, ch);
-        }
-        return $"{text}|{caret}";
-    }
 }
