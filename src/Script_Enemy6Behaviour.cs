@@ -81,6 +81,12 @@ public class Script_Enemy6Behaviour : MonoBehaviour
             // before it fires.
             yield return new WaitForSeconds(reloadDelay);
 
+            // With no player to aim at, the shot is skipped and the loop waits again.
+            if (player == null)
+            {
+                continue;
+            }
+
             vector3ToPlayer = (player.transform.position - transform.position).normalized;
             // Atan2 works on the x and z plane, so height differences are ignored. Example: a
             // player straight along +z gives 90 degrees.

@@ -176,6 +176,11 @@ public class Script_GameController : MonoBehaviour
         // Unpause runs first so the time scale and volume are back to normal before the new game
         // starts.
         Unpause();
+        // A high score set in the game that is left is saved first, as at game over.
+        if (newHighscore == true)
+        {
+            SaveHighScore();
+        }
         player.SetActive(false);
         StartGameplay();
     }
@@ -197,6 +202,10 @@ public class Script_GameController : MonoBehaviour
     //Quit game
     public void QuitApplication()
     {
+        if (newHighscore == true)
+        {
+            SaveHighScore();
+        }
         Application.Quit();
     }
 

@@ -99,8 +99,8 @@ public class Script_PlayerController : MonoBehaviour
             if (Input.GetMouseButton(0))
             {
                 // FireBullet clears canFire first, so holding the button starts at most one volley
-                // at a time.
-                if (canFire)
+                // at a time. Like aim firing, it does nothing while paused.
+                if (canFire && !gameController.paused)
                 {
                     StartCoroutine(FireBullet());
                 }

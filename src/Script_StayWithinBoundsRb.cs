@@ -29,28 +29,29 @@ public class Script_StayWithinBoundsRb : MonoBehaviour
 
         if(transform.position.x >= xBoundary)
         {
-            // The push equals the horizontal speed, e.g. velocity (3, 0, 4) gives 5.
-            // VelocityChange ignores mass, and at a corner two pushes apply in the same step.
+            // The push turns the x velocity inward at the horizontal speed, e.g. velocity (3, 0, 4)
+            // becomes (-5, 0, 4). VelocityChange ignores mass, and at a corner two pushes apply in
+            // the same step.
             reboundSpeed = Mathf.Sqrt(Mathf.Pow(rb.velocity.x, 2) + Mathf.Pow(rb.velocity.z, 2));
-            rb.AddForce(Vector3.left * reboundSpeed, ForceMode.VelocityChange);
+            rb.AddForce(Vector3.left * (reboundSpeed + rb.velocity.x), ForceMode.VelocityChange);
         }
 
         if (transform.position.x <= -xBoundary)
         {
             reboundSpeed = Mathf.Sqrt(Mathf.Pow(rb.velocity.x, 2) + Mathf.Pow(rb.velocity.z, 2));
-            rb.AddForce(Vector3.right * reboundSpeed, ForceMode.VelocityChange);
+            rb.AddForce(Vector3.right * (reboundSpeed - rb.velocity.x), ForceMode.VelocityChange);
         }
 
         if (transform.position.z >= zBoundary)
         {
             reboundSpeed = Mathf.Sqrt(Mathf.Pow(rb.velocity.x, 2) + Mathf.Pow(rb.velocity.z, 2));
-            rb.AddForce(Vector3.back * reboundSpeed, ForceMode.VelocityChange);
+            rb.AddForce(Vector3.back * (reboundSpeed + rb.velocity.z), ForceMode.VelocityChange);
         }
 
         if (transform.position.z <= -zBoundary)
         {
             reboundSpeed = Mathf.Sqrt(Mathf.Pow(rb.velocity.x, 2) + Mathf.Pow(rb.velocity.z, 2));
-            rb.AddForce(Vector3.forward * reboundSpeed, ForceMode.VelocityChange);
+            rb.AddForce(Vector3.forward * (reboundSpeed - rb.velocity.z), ForceMode.VelocityChange);
         }
     }
 }

@@ -112,6 +112,19 @@ public class JobTests : SceneTest
         Assert.Contains("highscore=700 music=gameover", scene.Screen());
         Load();
         Assert.Contains("highscore=700 music=title", scene.Screen());
+
+        // Leaving a paused game by Restart, or by Quit and Yes, saves a beaten high score too.
+        int points = 700;
+        foreach (string[] leave in new[] { new[] { "Restart" }, new[] { "Quit", "Yes" } })
+        {
+            Play();
+            controller.AddPoints(points += 100);
+            Input.PressButton("Pause");
+            Host.Frame();
+            Assert.All(leave, button => Assert.True(scene.Click(button)));
+            Load();
+            Assert.Contains($"highscore={points} music=title", scene.Screen());
+        }
     }
 
     [Fact]
@@ -301,6 +314,12 @@ public class JobTests : SceneTest
         bomb.GetComponent<Rigidbody>().velocity = new Vector3(3, 0, 4);
         Host.Run(0.5f);
         Assert.True(bomb.transform.position.x < 76.5f);
+
+        // Moving straight out, it is turned back, not stopped at the edge.
+        bomb = Spawn("Enemy5", -76.5f, 0);
+        bomb.GetComponent<Rigidbody>().velocity = new Vector3(-3, 0, 0);
+        Host.Run(0.5f);
+        Assert.True(bomb.transform.position.x > -76);
     }
 
     [Fact]
