@@ -5,7 +5,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules, branches and error paths that the jobs rest on.</summary>
+/// <summary>The rules, branches and error paths that the game rests on.</summary>
 public class RuleTests : SceneTest
 {
     [Fact]

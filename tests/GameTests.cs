@@ -5,8 +5,8 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One short test for each job of the game, run through the example's scene.</summary>
-public class JobTests : SceneTest
+/// <summary>One short test for each thing the game does, run through the example's scene.</summary>
+public class GameTests : SceneTest
 {
     [Fact]
     public void TitleShowsTheSavedHighscoreTitleMusicAndAFlashingPressStart()
